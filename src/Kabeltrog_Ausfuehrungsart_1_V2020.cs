@@ -60,7 +60,6 @@ namespace Subassembly
                 else
                 {
                     // If the template doesn't exist, ignore to (re-)compile it anyway!
-                    return;
                 }
             }
 
@@ -106,8 +105,9 @@ namespace Subassembly
                 // succeeded.
                 _subassemblyProxy = Activator.CreateInstance(classType);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                throw new ApplicationException("Failed to load the proxy dll!", e);
             }
         }
 
@@ -126,7 +126,8 @@ namespace Subassembly
                 // Only errors stop the build. Warnings in the results are ignored.
                 if (compilerResults.Errors.HasErrors == true)
                 {
-                    throw new ApplicationException("Failed to compile assembly from source!" + compilerResults.Errors.ToString());
+                    throw new ApplicationException("Failed to compile assembly from source!" + Environment.NewLine
+                        + string.Join(Environment.NewLine, System.Linq.Enumerable.Cast<System.CodeDom.Compiler.CompilerError>(compilerResults.Errors)));
                 }
             }
         }

@@ -79,6 +79,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ExistingProxyIsUsedWhenTheTemplateIsMissing()
+        {
+            string folder = NewFolder();
+            RunHost(folder, "Draw");
+            File.Delete(Path.Combine(folder, TemplateName));
+
+            Assert.Equal(ExpectedLine("Draw"), RunHost(folder, "Draw").Trim());
+        }
+
+        [Fact]
         public void TemplateThatDoesNotCompileStopsTheFirstCall()
         {
             string folder = NewFolder();
