@@ -77,12 +77,11 @@ namespace Subassembly
                 string assembliesReferenced = "System.Windows.Forms.dll";
                 string csharpCodeProviderDLLPath = "Microsoft.CSharp.dll";
                 string spaceDLLPath = "System.dll";
-                string outputDLLPath = proxyDLLFile;
                 // The old dll is deleted first so the compiler writes a fresh file whose write
                 // time is later than the template's.
-                if (File.Exists(outputDLLPath))
-                    File.Delete(outputDLLPath);
-                CompileCodes(sourceCodes, new string[3] { assembliesReferenced, csharpCodeProviderDLLPath, spaceDLLPath }, outputDLLPath);
+                if (File.Exists(proxyDLLFile))
+                    File.Delete(proxyDLLFile);
+                CompileCodes(sourceCodes, new string[3] { assembliesReferenced, csharpCodeProviderDLLPath, spaceDLLPath }, proxyDLLFile);
             }
             InitializeMethods(proxyDLLFile);
         }
