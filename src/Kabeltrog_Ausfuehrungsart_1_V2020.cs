@@ -74,14 +74,14 @@ namespace Subassembly
                 sourceCodes = sourceCodes.Replace("%Version_Proxy%", "13.0.613.0");
 
                 // Compile them into dll.
-                string assembliesReferenced = "System.Windows.Forms.dll";
+                string windowsFormsDLLPath = "System.Windows.Forms.dll";
                 string csharpCodeProviderDLLPath = "Microsoft.CSharp.dll";
-                string spaceDLLPath = "System.dll";
+                string systemDLLPath = "System.dll";
                 // The old dll is deleted first so the compiler writes a fresh file whose write
                 // time is later than the template's.
                 if (File.Exists(proxyDLLFile))
                     File.Delete(proxyDLLFile);
-                CompileCodes(sourceCodes, new string[3] { assembliesReferenced, csharpCodeProviderDLLPath, spaceDLLPath }, proxyDLLFile);
+                CompileCodes(sourceCodes, new string[3] { windowsFormsDLLPath, csharpCodeProviderDLLPath, systemDLLPath }, proxyDLLFile);
             }
             InitializeMethods(proxyDLLFile);
         }
