@@ -37,8 +37,6 @@ namespace Subassembly
 
             // For the proxy dll, compile it only when it is missing or the template file is newer.
             bool needCompile = false;
-            // A missing dll is always compiled. An existing dll is compiled again only when the
-            // template is newer.
             if (File.Exists(proxyDLLFile) == false)
             {
                 // If the file doesn't exist, compile it!
